@@ -340,7 +340,7 @@ public class HitBoxBehavior : MonoBehaviour
                                 collision.transform.GetComponent<AutoDestroy>().blockLife = collision.transform.GetComponent<AutoDestroy>().life;
                             }
                         }
-                        else if (collision.transform.GetComponent<AutoDestroy>().blockLife1 < 150)
+                        else if (collision.transform.GetComponent<AutoDestroy>().blockLife < 150)
                         {
                             if (collision.transform.GetComponent<AutoDestroy>().boxLife > 10)
                             {
