@@ -36,17 +36,16 @@ public class HitBoxBehavior : MonoBehaviour
                     // Only food within 2 units of the head is pulled, so distant food stays put.
                     if (Vector3.Distance(SM.BodyParts[0].position, obj[i].transform.position) < 2)
                     {
-                        // Moves at most 0.6 * fixedDeltaTime per Update call, e.g. 0.012 units
-                        // when fixedDeltaTime is 0.02, so the pull speed depends on frame rate.
-                        obj[i].transform.position = Vector3.MoveTowards(obj[i].transform.position, SM.BodyParts[0].position, 0.6f * Time.fixedDeltaTime);
+                        // Moves at most 0.6 * deltaTime per Update call, so the pull speed does not
+                        // depend on frame rate.
+                        obj[i].transform.position = Vector3.MoveTowards(obj[i].transform.position, SM.BodyParts[0].position, 0.6f * Time.deltaTime);
                     }
                 }
             }      
         }
 
-        // BodyParts[0] is read before Count is checked, so an empty list throws here rather than
-        // skipping.
-        if (SM.BodyParts[0] != null || SM.BodyParts.Count > 1)
+        // Count is checked before BodyParts[0] is read, so an empty list (game over) skips this.
+        if (SM.BodyParts.Count > 0 && SM.BodyParts[0] != null)
         {
             // Re-parents the segment counter onto the current head whenever the head has lost it,
             // for example after the old head was destroyed.
@@ -71,7 +70,7 @@ public class HitBoxBehavior : MonoBehaviour
         if (collision.transform.tag == "Box" && transform == SM.BodyParts[0])
         {
         }
-        else if (collision.transform.tag == "SimpleBox")
+        else if (collision.transform.tag == "SimpleBox" && transform == SM.BodyParts[0])
         {
             if (SM.BodyParts[0] != null && transform == SM.BodyParts[0])
             {
@@ -157,9 +156,9 @@ public class HitBoxBehavior : MonoBehaviour
                     collision.transform.GetComponent<AutoDestroy>().boxLife += 1;
                     if (GameController.gameState == GameController.GameState.GAME && SM.BodyParts.Count > 0)
                     {
-                        // Both this and the next condition test blockLife < 50, so the next branch
-                        // is never reached; any value below 50 takes the simple one-per-hit path.
-                        if (collision.transform.GetComponent<AutoDestroy>().blockLife < 50)
+                        // Blocks too small to take the ten hits that the chunk rules start at take
+                        // one per hit; the next branch takes chunks of 5 below 50.
+                        if (collision.transform.GetComponent<AutoDestroy>().blockLife < 10)
                         {
                             GameController.SCORE += 1;
                             collision.transform.GetComponent<AutoDestroy>().life -= 1;

@@ -316,7 +316,7 @@ namespace UnityEngine
     public static class Time
     {
         // The frame time that Host.RunFrame stands for.
-        public static float fixedDeltaTime = 0.02f;
+        public static float deltaTime = 0.02f;
     }
 
     // Kept in memory for the run.

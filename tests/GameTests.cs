@@ -200,6 +200,81 @@ public class GameTests
         Assert.Null(snake.As.clip);
     }
 
+    [Theory]
+    [InlineData(30, 9, 5)]
+    [InlineData(70, 10, 10)]
+    [InlineData(130, 10, 15)]
+    [InlineData(200, 10, 25)]
+    public void Past_ten_hits_a_block_takes_the_chunk_of_its_tier(long life, int singles, int chunk)
+    {
+        Eat(40);
+        AutoDestroy block = Block(life);
+        for (int i = 0; i < singles; i++)
+        {
+            Hit(block);
+        }
+        Assert.Equal(life - singles, block.life);
+
+        Hit(block);
+        Assert.Equal(life - singles - chunk, block.life);
+        Assert.Equal(singles + chunk, GameController.SCORE);
+        Assert.Equal(45 - singles - chunk, snake.BodyParts.Count);
+    }
+
+    [Fact]
+    public void Less_than_a_chunk_left_takes_the_saved_current_value()
+    {
+        Eat(40);
+        AutoDestroy block = Block(32);
+        for (int i = 0; i < 13; i++)
+        {
+            Hit(block);
+        }
+        Assert.Equal(3, block.life);
+        Assert.Equal(3f, PlayerPrefs.GetFloat("currentValue", 0));
+
+        Hit(block);
+        Assert.True(block == null);
+        Assert.Equal(32, GameController.SCORE);
+    }
+
+    [Fact]
+    public void A_body_segment_brushing_a_block_ignores_it()
+    {
+        AutoDestroy block = Block(5);
+        Transform segment = snake.BodyParts[1];
+        Program.Collide(segment, block.gameObject);
+        Host.RunFrame();
+
+        Assert.True(block.dontMove);
+        Assert.True(Physics2D.GetIgnoreCollision(segment.GetComponent<Collider2D>(), block.GetComponent<Collider2D>()));
+        Assert.Equal(5, block.life);
+        Assert.Equal(0, GameController.SCORE);
+        Assert.Equal(5, snake.BodyParts.Count);
+    }
+
+    [Fact]
+    public void After_the_last_part_is_lost_the_frames_run_and_pickups_are_ignored()
+    {
+        AutoDestroy block = Block(10);
+        for (int i = 0; i < 4; i++)
+        {
+            Hit(block);
+        }
+        Transform last = snake.BodyParts[0];
+        Program.Collide(last, block.gameObject);
+        Assert.Null(snake.PartsAmountTextMesh.transform.parent);
+        GameObject food = Program.Spawn("Food", 0.5f);
+        food.AddComponent<FoodBehavior>().foodAmount = 3;
+        last.gameObject.SendMessage("OnTriggerEnter2D", food.GetComponent<Collider2D>());
+        Host.RunFrame();
+        Host.RunFrame();
+
+        Assert.Empty(snake.BodyParts);
+        Assert.True(food != null);
+        Assert.Equal("0", snake.PartsAmountTextMesh.text);
+    }
+
     [Fact]
     public void Purchase_sku_must_match_the_whitelist_exactly()
     {
