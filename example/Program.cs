@@ -53,9 +53,15 @@ public static class Program
         return label;
     }
 
+    // The head, or null once no part is left.
+    static Transform Head()
+    {
+        return Snake.BodyParts.Count > 0 ? Snake.BodyParts[0] : null;
+    }
+
     static Vector3 HeadPosition()
     {
-        return Snake.BodyParts.Count > 0 ? Snake.BodyParts[0].position : Snake.transform.position;
+        return Head() != null ? Head().position : Snake.transform.position;
     }
 
     // A thing of the level, with its tag and collider, the given distance ahead of the head.
@@ -91,9 +97,9 @@ public static class Program
     // The head touches the pickup; with no part left nothing does.
     public static void Touch(GameObject pickup)
     {
-        if (Snake.BodyParts.Count > 0)
+        if (Head() != null)
         {
-            Snake.BodyParts[0].gameObject.SendMessage("OnTriggerEnter2D", pickup.GetComponent<Collider2D>());
+            Head().gameObject.SendMessage("OnTriggerEnter2D", pickup.GetComponent<Collider2D>());
         }
     }
 
@@ -123,7 +129,7 @@ public static class Program
                 return () => $"taken {pickup == null}, {Counts[name]} {PlayerPrefs.GetInt(Counts[name], 0)}, HUD D {ui.DPowerText.text} S {ui.DestroyerPowerText.text} M {ui.MagnetPowerText.text}, magnet {PlayerPrefs.GetInt("MagnetPower", 0) == 1 && UIManager.isMpower}, {Sound()}";
             case "Box":
                 GameObject box = Spawn("Box", 1);
-                Collide(Snake.BodyParts.Count > 0 ? Snake.BodyParts[0] : null, box);
+                Collide(Head(), box);
                 return () => $"box stays {box != null}, {Sound()}";
             case "SimpleBox":
                 AutoDestroy block = SpawnBlock(long.Parse(value));
