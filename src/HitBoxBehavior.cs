@@ -25,10 +25,11 @@ public class HitBoxBehavior : MonoBehaviour
     void Update()
     {
         // The magnet pull needs both the saved MagnetPower flag and UIManager.isMpower; either one
-        // alone does nothing.
+        // alone does nothing. Only the head pulls, so the pull does not grow with the parts, and
+        // none once no part is left.
         if(PlayerPrefs.GetInt("MagnetPower", 0) == 1)
         {
-            if(UIManager.isMpower)
+            if(UIManager.isMpower && SM.BodyParts.Count > 0 && transform == SM.BodyParts[0])
             {
                 GameObject[] obj = GameObject.FindGameObjectsWithTag("Food");
                 for (int i = 0; i < obj.Length; i++)
@@ -176,9 +177,11 @@ public class HitBoxBehavior : MonoBehaviour
                                 life -= 5;
                                 if (life < 0)
                                 {
-                                    // When less than one chunk of life is left, the remainder
-                                    // comes from the "currentValue" pref stored by an earlier
-                                    // chunk hit, not from the block itself.
+                                    // When less than one chunk of life is left, this block's
+                                    // remaining life is saved as "currentValue" and taken as the
+                                    // last bit, since another block's chunk hit may have saved
+                                    // its own since.
+                                    PlayerPrefs.SetFloat("currentValue", collision.transform.GetComponent<AutoDestroy>().life);
                                     collision.transform.GetComponent<AutoDestroy>().life -= (long)PlayerPrefs.GetFloat("currentValue", 0);
                                     GameController.SCORE += (long)PlayerPrefs.GetFloat("currentValue",0);
                                     // Segments removed are capped so that at least the head stays,
@@ -192,11 +195,11 @@ public class HitBoxBehavior : MonoBehaviour
                                         setValue = SM.BodyParts.Count - 1;
                                     }
 
-                                    // A setValue of exactly 1 skips the loop; only the head
-                                    // removal below then takes a segment.
+                                    // Runs setValue - 1 times because the head removal below
+                                    // takes the last segment, as in the chunk path.
                                     if (SM.BodyParts.Count > 1 && setValue != 1)
                                     {
-                                        for (int i = 0; i < setValue; i++)
+                                        for (int i = 0; i < setValue - 1; i++)
                                         {
                                             if (SM.BodyParts.Count > 1)
                                             {
@@ -272,6 +275,7 @@ public class HitBoxBehavior : MonoBehaviour
                                 life -= 10;
                                 if (life < 0)
                                 {
+                                    PlayerPrefs.SetFloat("currentValue", collision.transform.GetComponent<AutoDestroy>().life);
                                     collision.transform.GetComponent<AutoDestroy>().life -= (long)PlayerPrefs.GetFloat("currentValue",0);
                                     GameController.SCORE += (long)PlayerPrefs.GetFloat("currentValue", 0);
                                     if (SM.BodyParts.Count > PlayerPrefs.GetFloat("currentValue", 1))
@@ -285,7 +289,7 @@ public class HitBoxBehavior : MonoBehaviour
 
                                     if (SM.BodyParts.Count > 1 && setValue != 1)
                                     {
-                                        for (int i = 0; i < setValue; i++)
+                                        for (int i = 0; i < setValue - 1; i++)
                                         {
                                             if (SM.BodyParts.Count > 1)
                                             {
@@ -347,6 +351,7 @@ public class HitBoxBehavior : MonoBehaviour
                                 life -= 15;
                                 if (life < 0)
                                 {
+                                    PlayerPrefs.SetFloat("currentValue", collision.transform.GetComponent<AutoDestroy>().life);
                                     collision.transform.GetComponent<AutoDestroy>().life -= (long)PlayerPrefs.GetFloat("currentValue", 0);
                                     GameController.SCORE += (long)PlayerPrefs.GetFloat("currentValue", 0);
                                     if (SM.BodyParts.Count > PlayerPrefs.GetFloat("currentValue", 1))
@@ -360,7 +365,7 @@ public class HitBoxBehavior : MonoBehaviour
 
                                     if (SM.BodyParts.Count > 1 && setValue != 1)
                                     {
-                                        for (int i = 0; i < setValue; i++)
+                                        for (int i = 0; i < setValue - 1; i++)
                                         {
                                             if (SM.BodyParts.Count > 1)
                                             {
@@ -420,6 +425,7 @@ public class HitBoxBehavior : MonoBehaviour
                             life -= 25;
                             if (life < 0)
                             {
+                                PlayerPrefs.SetFloat("currentValue", collision.transform.GetComponent<AutoDestroy>().life);
                                 collision.transform.GetComponent<AutoDestroy>().life -= (long)PlayerPrefs.GetFloat("currentValue", 0);
                                 GameController.SCORE += (long)PlayerPrefs.GetFloat("currentValue", 0);
                                 if (SM.BodyParts.Count > PlayerPrefs.GetFloat("currentValue", 1))
@@ -433,7 +439,7 @@ public class HitBoxBehavior : MonoBehaviour
 
                                 if (SM.BodyParts.Count > 1 && setValue != 1)
                                 {
-                                    for (int i = 0; i < setValue; i++)
+                                    for (int i = 0; i < setValue - 1; i++)
                                     {
                                         if (SM.BodyParts.Count > 1)
                                         {

@@ -256,6 +256,7 @@ public class GameTests
     [Fact]
     public void After_the_last_part_is_lost_the_frames_run_and_pickups_are_ignored()
     {
+        Pick("Mpower");
         AutoDestroy block = Block(10);
         for (int i = 0; i < 4; i++)
         {
